@@ -373,11 +373,11 @@ namespace Ixlelin.UserPanel
 				{
 				    item = new WebDateBox();
 				}
-				else if (objVContexts.getValue("CDF_CODE") == "L")
+				else if (objVContexts.getValue("CDF_TP_CODE") == "L")
 				{
 				    item = new WebCheckBox();
 				}
-				else if (objVContexts.getValue("CDF_CODE") == "N")
+				else if (objVContexts.getValue("CDF_TP_CODE") == "N")
 				{
 				    item = new WebFloatBox();
 				}
