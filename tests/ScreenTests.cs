@@ -46,7 +46,7 @@ public class Host : MarshalByRefObject
 
 public class ScreenTests
 {
-	static readonly Host Web = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")));
+	internal static readonly Host Web = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")));
 
 	const string Form = "ZZLiveBlock=DEMO-BLOCK-01&IsPostBack=1&Txt_ZNUSERTM_LOGON_ID=USER01&Txt_ZNUSERTM_USER_NAME01=Demo+User&";
 
@@ -55,12 +55,12 @@ public class ScreenTests
 		Sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../sql/data.sql")));
 	}
 
-	static string Sql(string sql)
+	internal static string Sql(string sql)
 	{
 		return Web.Sql(sql);
 	}
 
-	static string Page(string query)
+	internal static string Page(string query)
 	{
 		return Web.Page(query);
 	}
@@ -75,12 +75,12 @@ public class ScreenTests
 		return Post("ZZEventArgs=UPDATE&Txt_VARIABLE_PWD_DATA_OLD=" + old + "&Txt_VARIABLE_PWD_DATA_NEW=" + pwd + "&Txt_VARIABLE_CONF_PWD_DATA=" + conf);
 	}
 
-	static string Field(string html, string name)
+	internal static string Field(string html, string name)
 	{
 		return Regex.Match(html, "name=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value;
 	}
 
-	static string Errors(string html)
+	internal static string Errors(string html)
 	{
 		return String.Join(",", Regex.Matches(html, "ZZException\">([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value));
 	}
@@ -187,5 +187,126 @@ public class ScreenTests
 		Assert.Equal("LOGON_ID DataNotFd", Errors(Post("ZZEventArgs=DELETE")));
 		Sql("UPDATE znusertm SET zsecurity_code1 = 'A'");
 		Assert.Equal("USER01", Field(Page("ZZLiveBlock=DEMO-BLOCK-01"), "Txt_ZNUSERTM_LOGON_ID"));
+	}
+}
+
+public class RetrievalTests
+{
+	const string Block = "ZZLiveBlock=DEMO-BLOCK-01&IsPostBack=1&";
+
+	public RetrievalTests()
+	{
+		new ScreenTests();
+	}
+
+	static string Page(string query)
+	{
+		return ScreenTests.Page(Block + query);
+	}
+
+	static string Record(string html)
+	{
+		return ScreenTests.Field(html, "Txt_ZNUSERTM_LOGON_ID");
+	}
+
+	[Fact]
+	public void RetrieveShowsTheRecordOrTheNotFoundCode()
+	{
+		foreach (string code in new[] { "FIRST", "LAST", "NEXT", "CANCEL", "ACTIVETAB" })
+		{
+			Assert.Equal("USER01", Record(Page("ZZEventArgs=RETRIEVE:" + code)));
+		}
+		string outside = "ZZPanel:UID02210A:XLOGON_ID=USER02&ZZEventArgs=RETRIEVE:";
+		Assert.Equal("LOGON_ID DataEOF", ScreenTests.Errors(Page(outside + "NEXT")));
+		Assert.Equal("LOGON_ID DataBOF", ScreenTests.Errors(Page("ZZEventArgs=RETRIEVE:PREV")));
+		Assert.Equal("LOGON_ID DataBlank", ScreenTests.Errors(Page(outside + "FIRST")));
+		Assert.Equal("LOGON_ID DataBlank", ScreenTests.Errors(Page(outside + "LAST")));
+		Assert.Equal("USER02", Record(Page(outside + "CANCEL")));
+	}
+
+	[Fact]
+	public void LookupFiltersTheRecordAndTheListByItsKind()
+	{
+		string lookup = "ZZEventArgs=RETRIEVE:LOOKUP&Txt_Quick_Field=";
+		string html = Page(lookup + "ZZLOOKUP_ANY_COLUMN&Txt_Quick_Data=Demo");
+		Assert.Equal("USER01", Record(html));
+		Assert.DoesNotContain("USER02", html);
+		Assert.Equal("Demo", ScreenTests.Field(html, "ZZPanel:UID02210B:lookup"));
+		html = Page(lookup + "ZZLOOKUP_ANY_COLUMN&Txt_Quick_Data=Second");
+		Assert.Equal("", Record(html));
+		Assert.Contains("<td>USER02</td>", html);
+		Assert.Equal("USER01", Record(Page(lookup + "ZNUSERTM.USER_NAME01&Txt_Quick_Data=Demo")));
+		Assert.Equal("", Record(Page(lookup + "ZNUSERTM.LOGON_ID&Txt_Quick_Data=Demo")));
+		Assert.Equal("USER01", Record(Page(lookup + "&Txt_Quick_Data=USER0")));
+		Assert.Equal("", Record(Page(lookup + "&Txt_Quick_Data=Demo")));
+		Assert.Equal("Demo", ScreenTests.Field(Page("ZZEventArgs=RETRIEVE:ACTIVETAB&ZZPanel:UID02210B:lookup=Demo"), "Txt_Quick_Data"));
+		ScreenTests.Sql("INSERT INTO zzsetting VALUES ('ZZLOOKUP_ANY_COLUMN', 'NO')");
+		html = Page("");
+		Assert.Contains("<select name=\"Txt_Quick_Field\"><option value=\"ZNUSERTM.LOGON_ID\">User ID</option>", html);
+		Assert.DoesNotContain("ZZLOOKUP_ANY_COLUMN", html);
+	}
+
+	[Fact]
+	public void PickupDecodesTheRowKeyOfTheList()
+	{
+		string key = HttpUtility.UrlEncode(ZZGeneral.Base64Encoder("LOGON_ID=USER01"));
+		string html = Page("");
+		Assert.Contains("?ZZEventArgs=RETRIEVE:PICKUP&amp;ZZEventOpts=" + key, html);
+		html = Page("ZZEventArgs=RETRIEVE:PICKUP&ZZEventOpts=" + key);
+		Assert.Equal("USER01", Record(html));
+		Assert.Equal("", ScreenTests.Errors(html));
+	}
+
+	[Fact]
+	public void ListShowsAPageOfTheQueryFilteredAndMarked()
+	{
+		ScreenTests.Sql("INSERT INTO znusertm (logon_id, user_name01) SELECT 'U' || i, 'Extra' FROM generate_series(10, 29) i");
+		string html = Page("");
+		Assert.Equal(15, Regex.Matches(html, ">PICKUP<").Count);
+		Assert.Contains("<td>U24</td>", html);
+		Assert.DoesNotContain("<td>U25</td>", html);
+		html = Page("ZZPanel:UID02210A:XLOGON_ID=USER02");
+		Assert.Single(Regex.Matches(html, ">PICKUP<").Cast<Match>());
+		Assert.Contains("<td>USER02</td>", html);
+	}
+
+	[Fact]
+	public void SearchFillsTheRowsOfTheQuery()
+	{
+		Assert.Equal("USER01 Demo User TE9HT05fSUQ9VVNFUjAx;USER02 Second User TE9HT05fSUQ9VVNFUjAy;", ScreenTests.Web.Run(() => Search(5)));
+		Assert.Equal("USER01 Demo User TE9HT05fSUQ9VVNFUjAx;", ScreenTests.Web.Run(() => Search(0)));
+		ScreenTests.Sql("DELETE FROM zzdocspermission WHERE right_code = 'ACCESS'");
+		Assert.Equal("NotAccessRight", ScreenTests.Web.Run(() => Search(5)));
+	}
+
+	static string Search(int top)
+	{
+		UID02210BM logic = new UID02210BM();
+		logic.Trans = new StreamContext(ZZGeneral.DbName());
+		logic.ZZLOGON_ID = "USER01";
+		logic.Initialize();
+		XEventArgs args = new XEventArgs();
+		args.Top = top;
+		args.Data["T1"] = "ZNUSERTM.USER_NAME01";
+		args.Data["V1"] = "User";
+		UID02210BE result = logic.Search(args, new UID02210BE());
+		string rows = "";
+		foreach (Ixlelin.Framework.VContexts row in result.Wxf.Rows)
+		{
+			rows += row.getValue("LOGON_ID") + " " + row.getValue("USER_NAME01") + " " + row.getValue("PK_DATA") + ";";
+		}
+		return result.Exceptions.Count > 0 ? result.Exceptions[0].Logistic + rows : rows;
+	}
+
+	[Fact]
+	public void CustomFieldsAppearOnTheForm()
+	{
+		ScreenTests.Sql("INSERT INTO zzcdf VALUES ('UID02210B', 'C1', 'D', 'Birthday', '', 10, 0, '', 'YES', 1), ('UID02210B', 'C2', 'L', 'Active', 'lbl_LOGON_ID', 1, 0, '', 'NO', 2),"
+			+ " ('UID02210B', 'C3', 'N', 'Points', '', 6, 2, '', 'YES', 3), ('UID02210B', 'C4', 'T', 'Note', '', 5, 0, '', 'YES', 4)");
+		string html = Page("");
+		Assert.Contains("<td>Birthday</td><td><input type=\"date\" name=\"Txt_CDF_C1\"", html);
+		Assert.Contains("<td>User ID *</td><td><input type=\"checkbox\" name=\"Txt_CDF_C2\"", html);
+		Assert.Contains("<td>Points</td><td><input type=\"number\" name=\"Txt_CDF_C3\"", html);
+		Assert.Contains("<td>Note</td><td><input type=\"text\" name=\"Txt_CDF_C4\" value=\"\" maxlength=\"5\">", html);
 	}
 }
