@@ -52,6 +52,11 @@ public class ScreenTests
 
 	public ScreenTests()
 	{
+		Reset();
+	}
+
+	internal static void Reset()
+	{
 		Sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../sql/data.sql")));
 	}
 
@@ -196,7 +201,7 @@ public class RetrievalTests
 
 	public RetrievalTests()
 	{
-		new ScreenTests();
+		ScreenTests.Reset();
 	}
 
 	static string Page(string query)
