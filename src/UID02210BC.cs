@@ -263,7 +263,6 @@ namespace Ixlelin.UserPanel
              {
                      _UID02210BV.OnInit(objHttpContext);
                      DbName                    = _UID02210BV.DbName;
-                     DbName                     = _UID02210BV.DbName;
                      ZZEventArgs               = _UID02210BV.ZZEventArgs;
                      ZZVIEW_STATUS_CODE        = _UID02210BV.ZZVIEW_STATUS_CODE;
                      _UID02210BM.ZZLOGON_ID    = _UID02210BV.ZZLOGON_ID;
