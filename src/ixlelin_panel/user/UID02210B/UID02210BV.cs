@@ -244,9 +244,7 @@ namespace Ixlelin.UserPanel
 			objXOption.Trans = Trans;
 
 			//OPtion QueryData...
-			bool b;
-			b = objSetting.getBoolean("ZZLOOKUP_ANY_COLUMN", "YES");
-			if (b == true)
+			if (objSetting.getBoolean("ZZLOOKUP_ANY_COLUMN", "YES"))
 			{
 			    _WebOption.Add("ZZLOOKUP_ANY_COLUMN", _Captions.Caption(UID_CODE, "lbl_ZZLOOKUP_ANY_COLUMN"));
 
@@ -496,7 +494,6 @@ namespace Ixlelin.UserPanel
 			oXForm.AuthObject(objZNUSERTM_XUID_CODE);
 			
 			//Window Panel관련...
-			string lbl_XXXXXX = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
 			objXDepend.Process();
 			oXForm.AddXDepend(objXDepend.Depends);
 			oWindow.AddWebForm(oXForm);
