@@ -577,9 +577,9 @@ namespace Ixlelin.UserPanel
 			    _WebCellsPanel.AddSimpleWhereClause("ZNUSERTM", "LOGON_ID", objWebPanels["UID02210A", "XLOGON_ID"]);
 			    if (_WebOption.Text != "" && _WebLookup.Text != "")
 			    {
-					string st_ = "";
-					st_ +=";ZNUSERTM.LOGON_ID";
-					st_ +=";ZNUSERTM.USER_NAME01";
+					string colnames = "";
+					colnames +=";ZNUSERTM.LOGON_ID";
+					colnames +=";ZNUSERTM.USER_NAME01";
 					
 					ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
 					if (_WebOption.Text.IndexOf(";") >= 0)
@@ -590,7 +590,7 @@ namespace Ixlelin.UserPanel
 
 			        if (_WebOption.Text == "ZZLOOKUP_ANY_COLUMN")
 			        {
-						_WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", st_, _WebLookup.Text);
+						_WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", colnames, _WebLookup.Text);
 			        }
 			        else
 			        {
