@@ -603,7 +603,7 @@ namespace Ixlelin.UserPanel
 
 			//Window - ALL
 			oWindow.WindowsStatus = _STATUS_DATA;
-			oWindow.UID_CODE = "UID02210B";
+			oWindow.UID_CODE = UID_CODE;
 			oWindow.Template = "";
 			oWindow.Trans = Trans;
 			oWindow.Exceptions = Exceptions;
