@@ -155,40 +155,40 @@ namespace Ixlelin.UserPanel {
 			objRetrieve.Top = objEventArgs.Top;
 			objCondition = objRetrieve.NewCondition();
 
-			Boolean OrderBy = _Setting.getBoolean("ZZOrderByAsc", "YES");
+			Boolean OrderByAsc = _Setting.getBoolean("ZZOrderByAsc", "YES");
 			switch(objEventArgs.UDEF_CODE) {
 				case "FIRST" :
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy); // LOGON_ID
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc); // LOGON_ID
 					break;
 				case "LAST" :
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, !OrderBy); // LOGON_ID
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, !OrderByAsc); // LOGON_ID
 					break;
 				case "NEXT" :
 					if(_Entity.P_DATA == "") {
-						if(OrderBy) {  
+						if(OrderByAsc) {  
 							objCondition.GreaterThan(ZNUSERTMEntity.INDEX1, _Entity.LOGON_ID);
 						} else {
 							objCondition.LessThan(ZNUSERTMEntity.INDEX1, _Entity.LOGON_ID);
 						}
 					} else {
-						if(OrderBy) {  
+						if(OrderByAsc) {  
 							objCondition.GreaterThan(ZNUSERTMEntity.INDEX1, _Entity.P_DATA);
 						} else {
 							objCondition.LessThan(ZNUSERTMEntity.INDEX1, _Entity.P_DATA);
 						}
 					}
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy); // LOGON_ID
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc); // LOGON_ID
 					break;
 				case "PREV" :
-					if(OrderBy) {  
+					if(OrderByAsc) {  
 						objCondition.LessThan(ZNUSERTMEntity.INDEX1, _Entity.LOGON_ID);
 					} else {
 						objCondition.GreaterThan(ZNUSERTMEntity.INDEX1, _Entity.LOGON_ID);
 					}
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, !OrderBy); // LOGON_ID
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, !OrderByAsc); // LOGON_ID
 					break;
 				case "CANCEL" :
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy);
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc);
 					break;
 				case "LOOKUP" :
 					Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...LOOKUP_COLUMN_NAME...[" + objEventArgs.Data["LOOKUP_COLUMN_NAME"]);
@@ -210,16 +210,16 @@ namespace Ixlelin.UserPanel {
 						}
 
 					}
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy);
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc);
 					break;
 				case "ACTIVETAB" :
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy);
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc);
 					break;
 				default :
 					if(_Entity.LOGON_ID != "") {
 					    objCondition.Equals(ZNUSERTMEntity.INDEX1, _Entity.LOGON_ID);
 					}
-					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderBy);
+					objRetrieve.OrderBy(ZNUSERTMEntity.INDEX1, OrderByAsc);
 					break;
 			}
 			if(!String.IsNullOrEmpty(ZZLOGON_ID)) objCondition.Equals(ZNUSERTMEntity.INDEX1, ZZLOGON_ID); _DataPermission.AccessCondition(objCondition);
